@@ -60,7 +60,7 @@ namespace Brivato.Erp.FileServer
 
         public void Delete(FileSeedWriteInfo seed)
         {
-            this.seeds.Remove(seed.UniqueID);
+            this.seeds.Remove(this.Find(seed.UniqueID).UniqueID);
         }
 
         #endregion

@@ -72,7 +72,7 @@ namespace Brivato.Erp.FileServer
 
         public void Delete(FileSeedReadInfo seed)
         {
-            this.seeds.Remove(seed.UniqueID);
+            this.seeds.Remove(this.Find(seed.UniqueID).UniqueID);
             File.Delete(Store(seed.UniqueID + ".up"));
             File.Delete(Store(seed.UniqueID));
         }
