@@ -84,7 +84,7 @@ namespace Brivato.Erp.FileClient
             {
                 try
                 {
-                    InvokeNoThread("IFileDownload", "SaveStateBytes", seedState.ToXml());
+                    LoadObj(InvokeNoThread("IFileDownload", "SaveStateBytes", seedState.ToXml()));
                     // The save time is updated only after the server call succeeds, so a failed
                     // save is tried again on the next block.
                     ThreadManager.SaveStateBytes(seedState.UniqueID);
