@@ -43,6 +43,7 @@ namespace Brivato.Erp.FileClient
 
         public FileSeedState Start(FileSeedWriteInfo seed)
         {
+            bool tempCreated = false;
             try
             {
                 //更新文件序列对象的状态值和消息提示
@@ -51,6 +52,7 @@ namespace Brivato.Erp.FileClient
                 // The temporary file is created at full length up front, so blocks can be written
                 // at their offsets in any order.
                 FileManager.CreateNew(seed.TempToPath, seed.FileLength);
+                tempCreated = true;
                 seed.SeedState = this.LoadObj<FileSeedState>(this.InvokeNoThread("IFileDownload", "Start", seed.ToXml()));
                 seed.StartDate = DateTime.Now;
                 seed.ToggleDate = DateTime.Now;
@@ -58,6 +60,8 @@ namespace Brivato.Erp.FileClient
             catch (Exception ex)
             {
                 seed.SeedState = FileSeedState.Error;
+                //删除本次创建的临时文件，以便重新开始
+                if (tempCreated) File.Delete(seed.TempToPath);
                 // The seed is marked Error before the exception is rethrown, so the caller sees
                 // the failed state even when it only catches the exception.
                 throw ex;

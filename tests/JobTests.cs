@@ -147,6 +147,10 @@ namespace Brivato.Erp.FileClient.Tests
             AssertError(unknownWrite, () => download.Suspend(unknownWrite));
             AssertError(unknownWrite, () => download.Completed(unknownWrite));
             AssertError(unknownWrite, () => download.Delete(unknownWrite));
+            unknownWrite.ToPath = request.ToPath + ".new";
+            unknownWrite.TempToPath = request.TempToPath;
+            AssertError(unknownWrite, () => download.Start(unknownWrite));
+            Assert.False(File.Exists(unknownWrite.TempToPath));
 
             FileSeedStateInfo state = new FileSeedStateInfo();
             state.UniqueID = "unknown";
