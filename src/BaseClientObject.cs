@@ -105,10 +105,12 @@ namespace Brivato.Erp.FileClient
                     // build a channel, and the last one stored wins.
                     lock (lockObj)
                     {
-                        channel = new FileServiceChannel();
+                        FileServiceChannel newChannel = new FileServiceChannel();
                         // The URL comes from ClientConfig, so InitConfig has to run before the
                         // first remote call or the channel has no address.
-                        channel.Url = ClientConfig.FileServiceUrl;
+                        newChannel.Url = ClientConfig.FileServiceUrl;
+                        //地址赋值后再公开，其他线程不会取得没有地址的通道
+                        channel = newChannel;
                     }
                 }
                 return channel;
