@@ -100,9 +100,9 @@ namespace Brivato.Erp.FileClient
                 channel.Url = ClientConfig.FileServiceUrl;
                 // The settings come from the server, so InitConfig makes a blocking remote call
                 // and fails if the service cannot be reached.
-                string jobXml = channel.Invoke("IConfigManager", "GetClientConfigXml", string.Empty);
+                string configXml = channel.Invoke("IConfigManager", "GetClientConfigXml", string.Empty);
 
-                System.Xml.XmlDocument doc = XmlHelper.ToXml(jobXml);
+                System.Xml.XmlDocument doc = XmlHelper.ToXml(configXml);
                 System.Xml.XmlNode root = null;
 
                 // A missing element leaves its field at its default (false or 0), so limits are

@@ -23,15 +23,15 @@ namespace Brivato.Erp.FileClient
                 if (threadList.ContainsKey(uniqueId))
                 {
                     FileThreadInfo target = threadList[uniqueId];
-                    foreach (FileThreadInfo result in threadList.Values)
+                    foreach (FileThreadInfo other in threadList.Values)
                     {                        
                         //需要与不同单据的调用线程进行资源控制
-                        if (!Helper.AreEqual(result.UniqueID, uniqueId))
+                        if (!Helper.AreEqual(other.UniqueID, uniqueId))
                         {
                             //只有相对较小比例的线程执行次数的单据可以调用当前方法
-                            if (1.0m * target.InTransit / target.ThreadCount > 1.0m * result.InTransit / result.ThreadCount)
+                            if (1.0m * target.InTransit / target.ThreadCount > 1.0m * other.InTransit / other.ThreadCount)
                             {
-                                target = result;
+                                target = other;
                             }
                         }
                     }
